@@ -213,8 +213,8 @@ public class BlazeFace : MonoBehaviour
                 
             new_sum = max_score + score;           
 
-            // The merged weight is the previous single score, not the running sum, so each new box
-            // pulls the result by score / (last score + score).
+            // max_score keeps the running sum of the merged scores, so each new box pulls the result
+            // by score / (sum so far + score).
             outputs.center = (outputs.center * max_score + another_outputs.center * score) / new_sum;
 
             outputs.extent[0] = (outputs.extent[0] * max_score + another_outputs.extent[0] * score) / new_sum;
@@ -224,7 +224,7 @@ public class BlazeFace : MonoBehaviour
                 outputs.key_points[i] = (outputs.key_points[i] * max_score + another_outputs.key_points[i] * score) / new_sum;
             }
 
-            max_score = score;
+            max_score = new_sum;
         }
 
 
@@ -262,7 +262,7 @@ public class BlazeFace : MonoBehaviour
                 outputs.key_points[i] = (outputs.key_points[i] * max_score + another_outputs.key_points[i] * score) / new_sum;
             }
 
-            max_score = score;
+            max_score = new_sum;
         }
 
         // True when no candidate passed the threshold; the other fields are then defaults.
