@@ -18,6 +18,14 @@ namespace UnityEngine.UI
         readonly List<Action<T>> listeners = new List<Action<T>>();
         public void AddListener(Action<T> listener) => listeners.Add(listener);
         public void Invoke(T value) => Array.ForEach(listeners.ToArray(), l => l(value));
+
+        // A new value is stored and fires the event; the same value does nothing.
+        internal void Change(ref T field, T value)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value)) return;
+            field = value;
+            Invoke(value);
+        }
     }
 
     public class Button : Behaviour
@@ -33,12 +41,7 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => is_on;
-            set
-            {
-                if (is_on == value) return;
-                is_on = value;
-                onValueChanged.Invoke(value);
-            }
+            set => onValueChanged.Change(ref is_on, value);
         }
     }
 
@@ -50,12 +53,7 @@ namespace UnityEngine.UI
         public float value
         {
             get => slider_value;
-            set
-            {
-                if (slider_value == value) return;
-                slider_value = value;
-                onValueChanged.Invoke(value);
-            }
+            set => onValueChanged.Change(ref slider_value, value);
         }
     }
 
