@@ -55,10 +55,11 @@ public static class Game
                     });
                     break;
                 case "set":
+                    float value = float.Parse(words[2]);
                     Act(words[1], go =>
                     {
-                        if (go.GetComponent<Slider>() is Slider slider) slider.value = float.Parse(words[2]);
-                        else if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown) dropdown.value = int.Parse(words[2]);
+                        if (go.GetComponent<Slider>() is Slider slider) slider.value = value;
+                        else if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown) dropdown.value = (int)value;
                         else Engine.Print("error: " + go.name + " is no slider or dropdown");
                     });
                     break;

@@ -87,10 +87,11 @@ public class ScreenTests
     [Fact]
     public void Unknown_commands_and_names_print_an_error_and_the_run_goes_on()
     {
-        Start("StageSelectScene", "jump", "click Nothing", "wait x", "show");
+        Start("StageSelectScene", "jump", "click Nothing", "wait x", "set Dropdown x", "show");
         Assert.Equal(1, Count("error: unknown command jump"));
         Assert.Equal(1, Count("error: no active object Nothing"));
         Assert.Equal(1, Count("error: bad command wait x"));
+        Assert.Equal(1, Count("error: bad command set Dropdown x"));
         Assert.Equal(1, Count("volume 1.00"));
     }
 }

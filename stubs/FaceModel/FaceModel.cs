@@ -1,3 +1,4 @@
+// A plain stand-in for the face networks and for the camera's view of a face, not the networks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
