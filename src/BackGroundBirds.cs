@@ -46,8 +46,8 @@ public class BackGroundBirds : MonoBehaviour
     private void RandomGenerateObstacle()
     {
         GameObject[] points = rote_pt_maganer.SetRandamRoute();
-        // The cast to int gives an index from 0 to Length - 1.
-        int rand_num = (int)Random.Range(0f, (float)num_generate_obstacles);
+        // The int Range gives an index from 0 to Length - 1.
+        int rand_num = Random.Range(0, num_generate_obstacles);
         GameObject obj = Instantiate(generate_obstacles[rand_num],
                                      points[0].transform.position,
                                      Quaternion.identity);

@@ -77,18 +77,19 @@ public class BlazeFace : MonoBehaviour
         cameraTexture = null;
 
         // All of these fields are set in Awake or FaceDetect; scores and boxes are null until the
-        // first frame is processed.
+        // first frame is processed, and belong to the worker, so they go before it.
         image_tensor.Dispose();
         image_tensor = null;
         image_data.Dispose();
         image_data = null;
         
+        scores?.Dispose();
+        scores = null;
+        boxes?.Dispose();
+        boxes = null;
         worker.Dispose();
         worker = null;
-        scores.Dispose();
-        scores = null;
-        boxes.Dispose();
-        boxes = null;
+        Destroy(OutputTexture);
     }
 
     // Set InferenceModel

@@ -18,17 +18,18 @@ public class DefenderCounter : MonoBehaviour
         num_protect_bar = this.transform.childCount;
         protect_bar = new GameObject[num_protect_bar];
 
-        now_protect = num_protect_bar - 1;
-
-        // Assumes as many protect bars as defenders.
-        pre_num_defender = num_protect_bar;
-
         int index = 0;
         for (int i = 0; i < this.transform.childCount; i++) {
             if (this.transform.GetChild(i).gameObject.CompareTag("protect_bar")) {
                 protect_bar[index++] = this.transform.GetChild(i).gameObject;
             }
         }
+        num_protect_bar = index;
+
+        now_protect = num_protect_bar - 1;
+
+        // Assumes as many protect bars as defenders.
+        pre_num_defender = num_protect_bar;
 
     }
 

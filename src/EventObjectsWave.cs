@@ -45,9 +45,9 @@ public class EventObjectsWave : BaseWave
     private void GenerateEventer()
     {
         Vector2 position;
-        // The int cast gives whole cells from -4 to 4.
-        position.x = (int)Random.Range(0f, 9f) - 4;
-        position.y = (int)Random.Range(0f, 9f) - 4;
+        // The int Range gives whole cells from -4 to 4.
+        position.x = Random.Range(0, 9) - 4;
+        position.y = Random.Range(0, 9) - 4;
         GameObject obj = Instantiate(stop_eventer,
                                      position,
                                      Quaternion.identity);

@@ -48,11 +48,12 @@ public class FaceLandMarkDetector : MonoBehaviour
         image_tensor = null;
         image_data = null;
 
-        worker.Dispose();
-        worker = null;
-
+        // The output belongs to the worker, so it goes before the worker.
         output.Dispose();
         output = null;
+
+        worker.Dispose();
+        worker = null;
     }
 
     void DetectFaceLandMark(Texture image) {

@@ -137,8 +137,7 @@ public class ObstacleChasingMove : MonoBehaviour
 
     // Horizontally invert
     virtual protected void ChangeDirection() {
-        // Uses world scale so the flip holds with a scaled parent.
-        Vector3 scale = transform.lossyScale;
+        Vector3 scale = transform.localScale;
         scale.x *= -1;
         transform.localScale = scale;
     }

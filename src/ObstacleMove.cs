@@ -55,7 +55,7 @@ public class ObstacleMove : MonoBehaviour
     }
 
     private void ChangeDirection() {
-        Vector3 scale = transform.lossyScale;
+        Vector3 scale = transform.localScale;
         scale.x *= -1;
         transform.localScale = scale;
     }

@@ -21,6 +21,7 @@ public class ProtectorCounter : MonoBehaviour
                 protect_bar[index++] = this.transform.GetChild(i).gameObject;
             }
         }
+        num_protect_bar = index;
     }
 
     // Update is called once per frame

@@ -53,7 +53,7 @@ public class RandomWave : BaseWave
     void RandomGenerateObstacle()
     {
         GameObject[] points = rote_pt_maganer.SetRandamRoute();
-        int generate_no = (int)Random.Range(0, (float)num_generate_obstacles);
+        int generate_no = Random.Range(0, num_generate_obstacles);
         GameObject generate_obj = Instantiate(generate_obstacles[generate_no], points[0].transform.position, Quaternion.identity);
         SetObstacleStatus(generate_obj, points);
     }

@@ -26,17 +26,16 @@ public class RoutPtManager : MonoBehaviour
         int[] start_index = new int[2];
         int[] end_index = new int[2];
 
-        // The float Range is cast to int, giving 0 or 1 for the side and 0 to 8 for the point,
-        // with the top value almost never drawn.
-        start_index[0] = (int)Random.Range(0f, 2f);
-        start_index[1] = (int)Random.Range(0f, 9f);
+        // The int Range leaves out its top, giving 0 or 1 for the side and 0 to 8 for the point.
+        start_index[0] = Random.Range(0, 2);
+        start_index[1] = Random.Range(0, 9);
         // Redraws until the end side differs from the start side, so routes always cross between
         // the two rows; this needs at least two rows.
         do
         {
-            end_index[0] = (int)Random.Range(0f, 2f);
+            end_index[0] = Random.Range(0, 2);
         } while (start_index[0] == end_index[0]);
-        end_index[1] = (int)Random.Range(0f, 9f);
+        end_index[1] = Random.Range(0, 9);
         
         return SetRoute(start_index,end_index);
     }
@@ -50,8 +49,8 @@ public class RoutPtManager : MonoBehaviour
     {      
         int[] start_index = new int[2];
 
-        start_index[0] = (int)Random.Range(0f, 2f);
-        start_index[1] = (int)Random.Range(0f, 9f);
+        start_index[0] = Random.Range(0, 2);
+        start_index[1] = Random.Range(0, 9);
         
         return SetPt(start_index);
     }

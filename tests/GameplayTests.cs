@@ -67,6 +67,8 @@ public class GameplayTests
     public void Boss_follows_the_player_and_loses_a_bar_per_touch_of_its_open_core()
     {
         Wave(5);
+        Do("wait 0.04");
+        Scenes.Obj("Glow", parent: Find("CoreProtection"));  // a child that is no protect bar
         FaceAt(0, 3);
         Do("wait 8");
         GameObject boss = Find("BossBar");

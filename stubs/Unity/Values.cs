@@ -133,5 +133,6 @@ namespace UnityEngine
         public static void InitState(int seed) => generator = new System.Random(seed);
         public static float value => (float)generator.NextDouble();
         public static float Range(float min, float max) => min + (max - min) * value;
+        public static int Range(int min, int max) => generator.Next(min, max);
     }
 }
